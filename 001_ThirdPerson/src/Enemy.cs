@@ -333,9 +333,8 @@ public class Enemy : Entity, Damageable {
                     Debug.Log("Near Capture Flag, capturing.");
 
                 control.SetTarget(flag.transform.position);
-                // Only AllyTarget is read from the flag; this component sets what CapturingFlag
-                // checks.
-                target = other.GetComponent<AllyTarget>();
+                // The flag becomes the target that CapturingFlag checks.
+                this.target = other.gameObject;
                 state = AiState.CapturingFlag;
 
             }

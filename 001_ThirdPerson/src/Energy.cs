@@ -13,6 +13,6 @@ public class Energy : MonoBehaviour {
 		return this.energy <= 0;
     }
 	public void renew(float amount){
-	
+		this.energy = Mathf.Min(this.energy + amount, maxEnergy);
 	}
 }

@@ -11,6 +11,16 @@ public class Silo : MonoBehaviour {
 
     public void AddResource(Resource resource)
     {
+        // The quantity goes to the item whose prefab holds the same resource.
+        foreach (ResourceItem item in items)
+        {
+            Resource stored = item.prefab.GetComponent<Resource>();
+            if (stored != null && stored.resource == resource.resource)
+            {
+                item.amount += resource.quantity;
+                return;
+            }
+        }
     }
 
 }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives what the ItemPicker's mouse ray hits.
+/// </summary>
+public interface RaycastReceiver {
+
+    void OnItemRaycast(RaycastHit raycast);
+}
