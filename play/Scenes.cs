@@ -156,7 +156,9 @@ public static class Scenes
             GameObject e = Obj(name, prefabs, layer: ShootableLayer);
             Body(e, enemyGun);
             e.Add<AICharacterControl>();
-            e.GetComponent<NavMeshAgent>().enabled = false;
+            NavMeshAgent agent = e.GetComponent<NavMeshAgent>();
+            agent.enabled = false;
+            agent.stoppingDistance = 0.5f;
             e.Add<Health>(h => h.maxValue = h.value = health);
             e.Add<Drop>(d => d.items = new[] { new Drop.DropItem { prefab = missileAmmo, chance = 50 }, new Drop.DropItem { prefab = gunAmmo, chance = 50 } });
             foreach (string area in new[] { "EnemyAttackRange", "EnemySight" })

@@ -177,14 +177,19 @@ public class JobTests : GameTest
         Play("hold W 4");
         Assert.True(enemy.transform.position.z < z);
         HashSet<Enemy.AiState> seen = new HashSet<Enemy.AiState>();
-        for (int i = 0; i < 800 && !seen.Contains(Enemy.AiState.ChangingPosition) && enemy; i++)
+        for (int i = 0; i < 1000 && !seen.Contains(Enemy.AiState.Attacking); i++)
         {
             Play("wait 0.02");
             seen.Add(enemy.state);
         }
-        Assert.Superset(new HashSet<Enemy.AiState> { Enemy.AiState.CapturingFlag, Enemy.AiState.Attacking, Enemy.AiState.ChangingPosition }, seen);
+        Assert.Superset(new HashSet<Enemy.AiState> { Enemy.AiState.CapturingFlag, Enemy.AiState.Attacking }, seen);
+        // The flag holds the enemy until the Ministry has it; then it goes on down its lane.
+        Assert.DoesNotContain(Enemy.AiState.Iddle, seen);
+        Assert.Equal(Entity.Side.Ministry, Get<Flag>("FlagNeutral").side);
         Assert.Same(Player.GetComponent<AllyTarget>(), enemy.attackingTarget);
         Play("wait 2");
+        Assert.True(enemy.GetComponentInChildren<MachineGun>().enabled);
+        Assert.True(Vector3.Dot(enemy.transform.forward, (Player.position - enemy.transform.position).normalized) > 0.9f);
         Assert.True(Player.GetComponent<Health>().value < 100);
     }
 
