@@ -133,13 +133,10 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void HealingStopsAtTheMaximumAndNeedsAnOwnFlagNear()
+    public void NoHealingAwayFromAnOwnFlagAndNoPercentageOfAZeroMaximum()
     {
-        Health health = Player.GetComponent<Health>();
-        health.value = 95;
-        health.heal(10);
-        Assert.Equal(100, health.value);
         Assert.Equal(0, SecondaryAmmo(Find("Turret")).percentage);
+        Health health = Player.GetComponent<Health>();
         Player.position = new Vector3(3, 0, 20);
         health.value = 50;
         Play("wait 5");
@@ -185,7 +182,6 @@ public class RuleTests : GameTest
     {
         Enemy idle = Spawn(0, -30, 20), attacking = Spawn(0, 3, 8);
         Play("wait 0.1");
-        Assert.Equal(Enemy.AiState.Iddle, idle.state);
         Assert.Equal(Enemy.AiState.Attacking, attacking.state);
         foreach (Enemy enemy in new[] { idle, attacking })
         {

@@ -43,7 +43,6 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 
             isWalking = move != Vector3.zero;
             m_Animator.SetFloat("Forward", local.z);
-            m_Animator.SetFloat("Turn", turnAmount);
             m_Animator.SetBool("Crouch", crouch);
             m_Animator.SetBool("Jump", jump);
         }
