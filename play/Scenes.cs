@@ -179,8 +179,6 @@ public static class Scenes
             e.hitParticle = hit;
             e.deathParticle = death;
             e.healthValueDeathTreshold = 5;
-            // UpdateAI adds a frame's time to the attacking time every 0.6 s.
-            e.intervalToChangePosition = 0.1f;
         }
 
         // Ministry flags spawn the first tier while they hold one flag, the second from two on.

@@ -172,6 +172,8 @@ public class JobTests : GameTest
     {
         Play("scene map00-tut", "wait 11");
         HumanoidEnemy enemy = Object.FindObjectsOfType<HumanoidEnemy>().Single();
+        // It holds its position while its aim is checked; RuleTests checks the shifts.
+        enemy.intervalToChangePosition = float.MaxValue;
         Assert.Equal(Enemy.AiState.GoingToLane, enemy.state);
         float z = enemy.transform.position.z;
         Play("hold W 4");

@@ -107,6 +107,8 @@ public class RuleTests : GameTest
     public void TwoOpposingSidesCancelTheCapture()
     {
         Player.position = new Vector3(0, 0, 35);
+        // The player captures first, so the capturer comes before the enemy in the flag's overlap.
+        Play("wait 1.5");
         Spawn(0, 4, 44).GetComponent<NavMeshAgent>().speed = 0;
         Play("wait 12");
         Assert.Equal(Entity.Side.Neutral, Get<Flag>("FlagNeutral").side);
@@ -194,6 +196,7 @@ public class RuleTests : GameTest
     public void RobotTurnsItsTorsoAndGunToItsTarget()
     {
         Enemy robot = Spawn(1, 9, 0);
+        robot.intervalToChangePosition = float.MaxValue;
         Play("wait 2.5");
         Assert.Equal(Enemy.AiState.Attacking, robot.state);
         Assert.True(Vector3.Dot(robot.transform.Find("Model/Armature/Root/torso").forward, -Vector3.right) > 0.3f);

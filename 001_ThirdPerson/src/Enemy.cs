@@ -39,6 +39,7 @@ public class Enemy : Entity, Damageable {
 	private AiState previousState;
 
     private float attackingTime = 0;
+    private bool dead;
     
     
     public virtual void Start(){
@@ -74,8 +75,7 @@ public class Enemy : Entity, Damageable {
                 FetchNearestLane();
 		
         
-        // UpdateAI runs at a fixed 0.6-second rate, so Time.deltaTime inside it is the frame time,
-        // not the call interval.
+        // UpdateAI runs at a fixed 0.6-second rate, which is what the attacking timer counts.
         InvokeRepeating("UpdateAI", 0, 0.6f);
 	}
     public void SetLaneTargets(Transform[] targets)
@@ -116,7 +116,7 @@ public class Enemy : Entity, Damageable {
         else if (state == AiState.Attacking)
         {
             //attacking navmesh-> update pos
-            attackingTime += Time.deltaTime;
+            attackingTime += 0.6f;
             if (attackingTime > intervalToChangePosition)
             {
                 // About 40% of due moves are skipped, resetting the timer so the enemy stays put
@@ -239,6 +239,10 @@ public class Enemy : Entity, Damageable {
     }
     protected void Death()
     {
+        // Hits in the same frame as the death come before the deferred Destroy; death runs once.
+        if (dead)
+            return;
+        dead = true;
         if (deathParticle != null)
         {
             // The field is overwritten with the spawned instance, so the next spawn clones that

@@ -83,6 +83,7 @@ public class Flag : Entity {
     private void CheckCapturing()
     {
         Entity checkedCapturer = null;
+        bool capturerInRange = false;
         Collider[] area = Physics.OverlapSphere(transform.position, 10);
         for (int i = 0; i < area.Length; i++)
         {
@@ -91,8 +92,10 @@ public class Flag : Entity {
                 continue;
             if(entity == capturer)
             {
-                // The current capturer still in range keeps the capture going.
-                return;
+                // The current capturer still in range keeps the capture going, unless an opposing
+                // side is in range too.
+                capturerInRange = true;
+                continue;
             }else if( capturer != null && capturer.side != entity.side)
             {
                 // Two opposing sides in range cancel the capture.
@@ -103,6 +106,8 @@ public class Flag : Entity {
             if (entity.CanCapture(this))
                 checkedCapturer = entity;
         }
+        if (capturerInRange)
+            return;
 
         if (checkedCapturer != null)
         {

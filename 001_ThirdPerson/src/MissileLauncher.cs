@@ -76,7 +76,8 @@ public class MissileLauncher : MonoBehaviour, Weapon
 
     public void Collect(Ammo ammo)
     {
-        this.ammo.value += ammo.amount;
+        // Unlimited ammo (-1) stays unlimited.
+        if (this.ammo.value != -1) this.ammo.value += ammo.amount;
     }
 		
 	public void LookAt(Vector3 posititon)

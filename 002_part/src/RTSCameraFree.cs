@@ -26,8 +26,7 @@ public class RTSCameraFree : MonoBehaviour
 	// 是否可向左横移，是否可向上纵移，是否可向左上横移
 	public int HorizontalScroll = 1;
 	/// <summary>
-	/// These flags and PanSpeed, ZoomRange, ZoomZpeed and ZoomRotation are never read in this
-	/// class.
+	/// PanSpeed, ZoomRange, ZoomZpeed and ZoomRotation below are never read in this class.
 	/// </summary>
 	public int VerticalScroll = 1;
 	public int DiagonalScroll = 1;
@@ -91,14 +90,16 @@ public class RTSCameraFree : MonoBehaviour
 		// down.
 		if(!Input.GetKey("mouse 2")) {
 		// Checks for mouse at edges of screen and moves camera if it is at the edge. Also checks for the WASD keys.
-		if(Input.GetKey("d") || Input.mousePosition.x >= Screen.width*(1 - ScrollEdge))
+		Vector3 panStart = transform.position;
+		if(HorizontalScroll == 1 && (Input.GetKey("d") || Input.mousePosition.x >= Screen.width*(1 - ScrollEdge)))
 			transform.Translate(Time.deltaTime*ScrollSpeed*(float) Math.Cos(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180),0,Time.deltaTime*-ScrollSpeed*(float) Math.Sin(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180), Space.World);
-		else if(Input.GetKey("a") || Input.mousePosition.x <= Screen.width*ScrollEdge)
+		else if(HorizontalScroll == 1 && (Input.GetKey("a") || Input.mousePosition.x <= Screen.width*ScrollEdge))
 			transform.Translate(Time.deltaTime*-ScrollSpeed*(float) Math.Cos(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180),0,Time.deltaTime*ScrollSpeed*(float) Math.Sin(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180), Space.World);
 			
-		if(Input.GetKey("w") || Input.mousePosition.y >= Screen.height*(1 - ScrollEdge))
+		// A vertical move in the same frame as a horizontal one scrolls diagonally.
+		if(VerticalScroll == 1 && (DiagonalScroll == 1 || transform.position == panStart) && (Input.GetKey("w") || Input.mousePosition.y >= Screen.height*(1 - ScrollEdge)))
 			transform.Translate(Time.deltaTime*ScrollSpeed*(float) Math.Sin(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180),0,Time.deltaTime*ScrollSpeed*(float) Math.Cos(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180), Space.World);
-		else if(Input.GetKey("s") || Input.mousePosition.y <= Screen.height*ScrollEdge)
+		else if(VerticalScroll == 1 && (DiagonalScroll == 1 || transform.position == panStart) && (Input.GetKey("s") || Input.mousePosition.y <= Screen.height*ScrollEdge))
 			transform.Translate(Time.deltaTime*-ScrollSpeed*(float) Math.Sin(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180),0,Time.deltaTime*-ScrollSpeed*(float) Math.Cos(Camera.main.transform.rotation.eulerAngles.y*Math.PI/180), Space.World);
 		}
 		
