@@ -29,7 +29,7 @@ public class BuildingProgression : MonoBehaviour {
 		if (progression < totalTime) {
 			// Maps progression onto a stage index, e.g. 4 items, progression 50, totalTime 100
 			// gives stage 2.
-			int newProgress = (int)((float)items.Count * (float)progression / (float)totalTime);
+			int newProgress = (int)((float)items.Count * progression / totalTime);
 
 			if (newProgress != lastProgress) {
 				Transform existing = null;
@@ -42,7 +42,7 @@ public class BuildingProgression : MonoBehaviour {
 						Destroy (existing.gameObject);
 					}
 				}
-				GameObject building = (GameObject)Instantiate (items [newProgress]);
+				GameObject building = Instantiate (items [newProgress]);
 				building.name = "building";
 				building.transform.parent = transform;
 				building.transform.localPosition = Vector3.zero;

@@ -16,7 +16,7 @@ public class Drop : MonoBehaviour {
         // chance is a percentage: 30 drops on rolls 0 to 29, and 100 or more always drops.
         if (items[index].chance > random)
         {
-            GameObject drop = (GameObject)Instantiate(items[index].prefab);
+            GameObject drop = Instantiate(items[index].prefab);
             drop.transform.position = transform.position;
         }
     }

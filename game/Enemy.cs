@@ -223,7 +223,7 @@ public class Enemy : Entity, Damageable {
         health.value -= damagePerShot;
         if(hitParticle != null)
         {
-            GameObject particle = (GameObject)Instantiate(hitParticle);
+            GameObject particle = Instantiate(hitParticle);
             particle.transform.position = hitPoint;
             if (attachHitParticle)
                 particle.transform.parent = transform;
@@ -247,7 +247,7 @@ public class Enemy : Entity, Damageable {
         {
             // The field is overwritten with the spawned instance, so the next spawn clones that
             // instance.
-            deathParticle = (GameObject)Instantiate(deathParticle);
+            deathParticle = Instantiate(deathParticle);
             deathParticle.transform.position = transform.position;
             deathParticle.transform.rotation = transform.rotation;
         }

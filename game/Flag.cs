@@ -62,7 +62,7 @@ public class Flag : Entity {
 					spawner.enabled = capturer.side == Side.Ministry;
 				}
 
-                GameObject particle = (GameObject)Instantiate(capturedParticlesPrefab);
+                GameObject particle = Instantiate(capturedParticlesPrefab);
                 particle.transform.SetParent(transform,false);
                 captureAudio.Play();
                 this.side = capturer.side;

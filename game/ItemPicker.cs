@@ -24,7 +24,7 @@ public class ItemPicker : MonoBehaviour {
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out mouseHit))
             {
                 // The Entity here must also be a RaycastReceiver, or h is null.
-                RaycastReceiver h = (entity as RaycastReceiver);
+                RaycastReceiver h = entity as RaycastReceiver;
                 h.OnItemRaycast(mouseHit);
             }
         }

@@ -64,7 +64,7 @@ public class MissileLauncher : MonoBehaviour, Weapon
 		
 	void Shoot()
 	{
-        GameObject missile = Instantiate (missilePrefab) as GameObject;
+        GameObject missile = Instantiate (missilePrefab);
         missile.transform.position = forward.position;
 		missile.transform.LookAt (hit.point);
         Missile missileComponent = missile.GetComponent<Missile>();

@@ -16,7 +16,7 @@ public class ObjectEntity : Entity, Damageable {
        
         if (health.isDead())
         {
-            GameObject explosion = (GameObject)Instantiate(explosionPrefab);
+            GameObject explosion = Instantiate(explosionPrefab);
             explosion.transform.position = transform.position;
             explosion.transform.rotation = transform.rotation;
             // Disabled at once so no more updates run before the deferred Destroy.

@@ -148,12 +148,12 @@ public class Player : Entity, Damageable, RaycastReceiver {
     {
         health.value -= damagePerShot;
 
-        GameObject particle = (GameObject)Instantiate(hitParticle);
+        GameObject particle = Instantiate(hitParticle);
         particle.transform.position = hitPoint;
         particle.transform.parent = transform;
         if (health.value <= 0)
         {
-            GameObject particleDeath = (GameObject)Instantiate(deathParticle);
+            GameObject particleDeath = Instantiate(deathParticle);
             particleDeath.transform.position = transform.position;
             // Asks the manager to respawn at this position with a value of 5.
             manager.PrepareToSpawn(5, transform.position);
@@ -174,7 +174,7 @@ public class Player : Entity, Damageable, RaycastReceiver {
 	{
 		// Only ammo for the secondary weapon's type is taken; otherwise the ammo stays.
 		if (weaponSecondary.WeaponType == ammo.forWeapon) {
-			GameObject particle = (GameObject)Instantiate (pickParticle);
+			GameObject particle = Instantiate (pickParticle);
 			particle.transform.position = transform.position;
 			weaponSecondary.Collect (ammo);
 			return true;

@@ -150,8 +150,8 @@ public class RTSCameraFree : MonoBehaviour
 		{
 			// Yaw spins about the world up axis and pitch about the local x axis. This keeps the
 			// horizon level, because world yaw adds no roll.
-			rotationX = (float)rotationSpeed * Input.GetAxis("Mouse X");
-			rotationY = (float)rotationSpeed * Input.GetAxis("Mouse Y"); 
+			rotationX = rotationSpeed * Input.GetAxis("Mouse X");
+			rotationY = rotationSpeed * Input.GetAxis("Mouse Y"); 
 			transform.Rotate(0,rotationX, 0, Space.World);
 			transform.Rotate(rotationY, 0, 0);
 			// After the pitch is applied, it is undone if the new angle lands in a blocked range

@@ -7,7 +7,7 @@ public class WeaponSpawner : MonoBehaviour
 
     void Awake()
     {
-        GameObject weapon = Instantiate(weaponPrefab) as GameObject;
+        GameObject weapon = Instantiate(weaponPrefab);
         // Attaching first makes the local position, scale and rotation below relative to the mount
         // point.
         weapon.transform.parent = root;
