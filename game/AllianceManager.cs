@@ -27,7 +27,7 @@ public class AllianceManager : MonoBehaviour {
 
     bool spawning = false;
 
-    bool hasUpdatedEneryBar;
+    bool hasUpdatedEnergyBar;
     // Use this for initialization
     void Start () {
         // Recounts every half second, starting immediately.
@@ -64,16 +64,16 @@ public class AllianceManager : MonoBehaviour {
         {
             // While reactors are held, this flag flips on every pass, so the image is re-enabled
             // once per second.
-            if (reactorCount > 0 && !hasUpdatedEneryBar)
+            if (reactorCount > 0 && !hasUpdatedEnergyBar)
             {
 
-                hasUpdatedEneryBar = true;
+                hasUpdatedEnergyBar = true;
                 GameObject.Find("EnergyBar-Total").GetComponent<Image>().enabled = true; ;
             }
 
             else
             {
-                hasUpdatedEneryBar = false;
+                hasUpdatedEnergyBar = false;
             }
             
             if (reactorCount >= VictoryAmount)

@@ -52,8 +52,8 @@ public class Enemy : Entity, Damageable {
         ColliderArea attackArea = transform.FindChild("EnemyAttackRange").GetComponent<ColliderArea>();
         attackArea.Setup(OnTriggerAttackAreaEnter,OnTriggerAttackAreaExit);
 
-        attackArea = transform.FindChild("EnemySight").GetComponent<ColliderArea>();
-        attackArea.Setup(OnTriggerEnemySightEnter, OnTriggerEnemySightExit);
+        ColliderArea sightArea = transform.FindChild("EnemySight").GetComponent<ColliderArea>();
+        sightArea.Setup(OnTriggerEnemySightEnter, OnTriggerEnemySightExit);
 
 		// The scene needs an object named "Ministry" holding the AllianceManager used to count
 		// spawns.

@@ -23,9 +23,9 @@ public class ItemPicker : MonoBehaviour {
             delta = 0;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out mouseHit))
             {
-                // The Entity here must also be a RaycastReceiver, or h is null.
-                RaycastReceiver h = entity as RaycastReceiver;
-                h.OnItemRaycast(mouseHit);
+                // The Entity here must also be a RaycastReceiver, or receiver is null.
+                RaycastReceiver receiver = entity as RaycastReceiver;
+                receiver.OnItemRaycast(mouseHit);
             }
         }
 	}

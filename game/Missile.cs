@@ -16,7 +16,7 @@ public class Missile : MonoBehaviour {
         Destroy(gameObject, lifeTime);
     }
 
-    public void SetWoner(Entity owner)
+    public void SetOwner(Entity owner)
     {
         this.owner = owner;
     }

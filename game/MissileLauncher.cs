@@ -68,7 +68,7 @@ public class MissileLauncher : MonoBehaviour, Weapon
         missile.transform.position = forward.position;
 		missile.transform.LookAt (hit.point);
         Missile missileComponent = missile.GetComponent<Missile>();
-        missileComponent.SetWoner(GetComponentInParent<Entity>());
+        missileComponent.SetOwner(GetComponentInParent<Entity>());
         missileComponent.SetForce(missile.transform.forward * velocity);
         // Unlimited ammo (-1) is never decremented.
         if (ammo.value > 0) ammo.value--;
@@ -80,9 +80,9 @@ public class MissileLauncher : MonoBehaviour, Weapon
         if (this.ammo.value != -1) this.ammo.value += ammo.amount;
     }
 		
-	public void LookAt(Vector3 posititon)
+	public void LookAt(Vector3 position)
 	{
-		forward.LookAt (posititon);
+		forward.LookAt (position);
 	}
 
 	bool Weapon.enabled

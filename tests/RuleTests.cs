@@ -44,7 +44,7 @@ public class RuleTests : GameTest
         {
             Missile missile = Object.Instantiate(Get<MissileLauncher>("Turret").missilePrefab).GetComponent<Missile>();
             missile.transform.position = new Vector3(-4, 0.5f, 5);
-            missile.SetWoner(owner);
+            missile.SetOwner(owner);
             missile.SetForce(new Vector3(0, 0, 20));
             Play("wait 0.5");
             Assert.False(missile);
