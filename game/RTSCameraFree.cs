@@ -25,12 +25,12 @@ public class RTSCameraFree : MonoBehaviour
 	// Whether or not scrolling side-to-side, up-and-down, and diagonally are enabled or disabled, respectively.
 	// 是否可向左横移，是否可向上纵移，是否可向左上横移
 	public int HorizontalScroll = 1;
-	/// <summary>
-	/// PanSpeed, ZoomRange, ZoomZpeed and ZoomRotation below are never read in this class.
-	/// </summary>
 	public int VerticalScroll = 1;
 	public int DiagonalScroll = 1;
 	
+	/// <summary>
+	/// PanSpeed, ZoomRange, ZoomZpeed and ZoomRotation below are never read in this class.
+	/// </summary>
 	// Speed of panning with the middle mouse button (or ctrl + left mouse button on a Mac)
 	// 视角采用鼠标按住方式时移动速度
 	public int PanSpeed = 10;
@@ -65,9 +65,9 @@ public class RTSCameraFree : MonoBehaviour
 		InitRotation = transform.eulerAngles;
 
 		// 将游戏开始时摄像机位置高度设为地形高度 + 70
-		float titerrainHeight = Terrain.activeTerrain.SampleHeight( GetComponent<Camera>().transform.position) + 70;
+		float terrainHeight = Terrain.activeTerrain.SampleHeight( GetComponent<Camera>().transform.position) + 70;
 		Vector3 cameraPos = Camera.main.transform.position;
-		cameraPos.y = titerrainHeight;
+		cameraPos.y = terrainHeight;
 		Camera.main.transform.position = cameraPos;
 		// zoom range
 		minCamHeight = 65;
