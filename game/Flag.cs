@@ -20,7 +20,7 @@ public class Flag : Entity {
 		// Index order follows Side values, so the enum order must match these child flags.
 		flagTypes = new GameObject[3];
 
-		flagTypes [0]      = this.gameObject.transform.Find ("NeutralFlag").gameObject;
+		flagTypes [(int)Side.Neutral]  = this.gameObject.transform.Find ("NeutralFlag").gameObject;
 		flagTypes [(int)Side.Ministry] = this.gameObject.transform.Find ("EnemyFlag").gameObject;
 		flagTypes [(int)Side.Ally]     = this.gameObject.transform.Find ("AllyFlag").gameObject;
 

@@ -21,7 +21,7 @@ public class RobotEnemy : Enemy {
         if (state == AiState.Attacking)
         {
 
-            weapon.transform.gameObject.transform.LookAt(attackingTarget.hitTarget);
+            weapon.transform.LookAt(attackingTarget.hitTarget);
             weapon.enabled = true;
         }
     }
