@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules, branches and error paths that the jobs rest on, in the map's own arrangement.
+/// The rules, branches and error paths that play rests on, in the map's own arrangement.
 /// </summary>
 public class RuleTests : GameTest
 {

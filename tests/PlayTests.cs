@@ -7,9 +7,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test for each job of ../shared/JOBS.md, in its order.
+/// What a user does in the game, one test each, typed into the start program.
 /// </summary>
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
     [Fact]
     public void MainMenuStartsTheMapsAndQuits()
