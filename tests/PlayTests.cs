@@ -98,13 +98,13 @@ public class PlayTests : GameTest
     [Fact]
     public void DeadPlayerRespawnsAfterFiveSecondsAtTheNearestAllyFlag()
     {
-        Play("scene map00-tut", "set Player value 1", "hold W 11");
+        Play("scene map00-tut", "set FlagNeutral side Ally", "set Player value 1", "hold W 11");
         for (int i = 0; i < 200 && Find("Player"); i++) Play("wait 0.02");
         Assert.Null(Find("Player"));
         Play("wait 4.9");
         Assert.Null(Find("Player"));
         Play("wait 0.2");
-        Assert.InRange(Vector3.Distance(Player.position, Find("FlagAlly").transform.position), 0, 4.3f);
+        Assert.InRange(Vector3.Distance(Player.position, Find("FlagNeutral").transform.position), 0, 4.3f);
         Assert.Equal(100, Player.GetComponent<Health>().value);
     }
 
